@@ -1353,3 +1353,9 @@ public class GameManager3 : MonoBehaviour
     // ============================= END ===========================
     // =============================================================
 }
+
+public enum GameState3
+{
+    Playing3,
+    WaitingForMoveToEnd3
+}

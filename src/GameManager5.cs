@@ -1004,3 +1004,9 @@ public class GameManager5 : MonoBehaviour {
         }
     }
 }
+
+public enum GameState5
+{
+    Playing5,
+    WaitingForMoveToEnd5
+}

@@ -1411,3 +1411,9 @@ public class GameManager6 : MonoBehaviour
     }
 
 }
+
+public enum GameState6
+{
+    Playing6,
+    WaitingForMoveToEnd6
+}

@@ -1309,3 +1309,9 @@ public class GameManager7 : MonoBehaviour
         }
     }
 }
+
+public enum GameState7
+{
+    Playing7,
+    WaitingForMoveToEnd7
+}

@@ -1356,3 +1356,9 @@ public class GameManager8 : MonoBehaviour
         }
     }
 }
+
+public enum GameState8
+{
+    Playing8,
+    WaitingForMoveToEnd8
+}

@@ -39,3 +39,11 @@ public class InputManager3 : MonoBehaviour
         }        
     }
 }
+
+public enum MoveDirection3
+{
+    Left,
+    Right,
+    Up,
+    Down
+}
