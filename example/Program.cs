@@ -62,6 +62,7 @@ while ((line = Console.ReadLine()) != null)
     }
     else if (words.Length == 2 && words[0] == "wait" && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) && seconds >= 0)
     {
+        // No input: only the frames of those seconds run.
     }
     else
     {

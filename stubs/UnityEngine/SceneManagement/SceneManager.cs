@@ -15,8 +15,8 @@ namespace UnityEngine.SceneManagement
         private static bool loaded;
         private static int frameCount;
 
-        /// <summary>Game time in seconds since the scene was loaded.</summary>
-        public static double time { get; private set; }
+        // Game time in seconds since the scene was loaded.
+        private static double time;
 
         /// <summary>
         /// Runs one frame: on the first, Awake on every component of an active object; then Start on
