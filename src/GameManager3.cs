@@ -1230,8 +1230,8 @@ public class GameManager3 : MonoBehaviour
             Generate();
 
             // This check runs after the new tile lands, so filling the last cell with no equal
-            // neighbours ends the game.
-            if (!CanMove())
+            // neighbours ends the game, unless this move won and the won panel is showing.
+            if (!CanMove() && !GameOverPanel.activeSelf)
             {
                 GameOver();
             }
@@ -1325,7 +1325,7 @@ public class GameManager3 : MonoBehaviour
             UpdateEmptyTiles();
             Generate();
 
-            if (!CanMove())
+            if (!CanMove() && !GameOverPanel.activeSelf)
             {
                 GameOver();
             }

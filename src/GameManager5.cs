@@ -911,7 +911,7 @@ public class GameManager5 : MonoBehaviour {
                 UpdateEmptyTiles ();
                 Generate ();
 
-                if (!CanMove ()) {
+                if (!CanMove () && !GameOverPanel.activeSelf) {
                     GameOver ();
                 }
             }
@@ -980,7 +980,7 @@ public class GameManager5 : MonoBehaviour {
         if (moveMade) {
             UpdateEmptyTiles ();
             Generate ();
-            if (!CanMove ()) {
+            if (!CanMove () && !GameOverPanel.activeSelf) {
                 GameOver ();
             }
         }

@@ -1303,7 +1303,7 @@ public class GameManager6 : MonoBehaviour
                 Generate();
 
                 // CanMove runs after the new tile lands, so it checks the final board.
-                if (!CanMove())
+                if (!CanMove() && !GameOverPanel.activeSelf)
                 {
                     GameOver();
                 }
@@ -1384,7 +1384,7 @@ public class GameManager6 : MonoBehaviour
             UpdateEmptyTiles();
             Generate();
 
-            if (!CanMove())
+            if (!CanMove() && !GameOverPanel.activeSelf)
             {
                 GameOver();
             }

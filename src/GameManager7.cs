@@ -1195,7 +1195,7 @@ public class GameManager7 : MonoBehaviour
 
                 Generate();
 
-                if (!CanMove())
+                if (!CanMove() && !GameOverPanel.activeSelf)
                 {
                     GameOver();
                 }
@@ -1283,7 +1283,7 @@ public class GameManager7 : MonoBehaviour
 
             Generate();
 
-            if (!CanMove())
+            if (!CanMove() && !GameOverPanel.activeSelf)
             {
                 GameOver();
             }

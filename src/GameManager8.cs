@@ -1216,7 +1216,7 @@ public class GameManager8 : MonoBehaviour
         {
             UpdateEmptyTiles();
             Generate();
-            if (CanMove() == false)
+            if (CanMove() == false && GameOverPanel.activeSelf == false)
             {
                 GameOver();
             }
@@ -1329,7 +1329,7 @@ public class GameManager8 : MonoBehaviour
             UpdateEmptyTiles();
             Generate();
 
-            if (CanMove() == false)
+            if (CanMove() == false && GameOverPanel.activeSelf == false)
             {
                 GameOver();
             }

@@ -53,6 +53,7 @@ public class GenerationTracker3 : MonoBehaviour
         {
             PlayerPrefs.SetInt("Total3", 0);
         }
+        Gscore3 = 0;
         GenerationText3.text = "0";
         TotalGenerationsText3.text = PlayerPrefs.GetInt("Total3").ToString();
     }

@@ -205,7 +205,7 @@ public class GameTests
     }
 
     [Fact]
-    public void RestartGen_ShowsGenerationZeroAndTheSavedBest()
+    public void RestartGen_ShowsGenerationZeroAndTheSavedBestAndCountsOnFromZero()
     {
         Load(3);
         Win();
@@ -213,6 +213,10 @@ public class GameTests
 
         Assert.Equal("0", Text(scene.GenerationTracker, "GenerationText"));
         Assert.Equal("1", Text(scene.GenerationTracker, "TotalGenerationsText"));
+
+        gm.ContinueButton();
+        Win();
+        Assert.Equal("1", Text(scene.GenerationTracker, "GenerationText"));
     }
 
     // ============================== the rules ==============================
