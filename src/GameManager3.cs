@@ -407,7 +407,7 @@ public class GameManager3 : MonoBehaviour
     /// FRTIndex. Any other value logs and leaves RTIndex unchanged, so FRTIndex repeats the
     /// previous value.
     /// </summary>
-    public void FutureLove(int RandNumber)
+    public void PickRTIndex(int RandNumber)
     {
         switch (RandNumber)
         {
@@ -452,7 +452,7 @@ public class GameManager3 : MonoBehaviour
 
     /// <summary>
     /// Clears the board like NewGameButtonHandler but keeps Score3 and GScore3. The next RSIndex is
-    /// drawn from a set that depends on the previous FRTIndex. FutureLove then updates FRTIndex, so
+    /// drawn from a set that depends on the previous FRTIndex. PickRTIndex then updates FRTIndex, so
     /// repeated continues chain from one pick to the next.
     /// </summary>
     public void ContinueButton()
@@ -476,17 +476,17 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -495,12 +495,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -511,7 +511,7 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -520,12 +520,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -535,7 +535,7 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -544,12 +544,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -558,17 +558,17 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -577,7 +577,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
@@ -587,12 +587,12 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -601,17 +601,17 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = Random.Range(1, 3);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -620,12 +620,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -635,7 +635,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -646,7 +646,7 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -655,12 +655,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = Random.Range(2, 4);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(4, 6);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -669,12 +669,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -683,17 +683,17 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = Random.Range(1, 3);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -702,12 +702,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(5, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -716,12 +716,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -730,12 +730,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = Random.Range(2, 4);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(4, 6);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -744,7 +744,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
@@ -753,12 +753,12 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -767,7 +767,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -776,7 +776,7 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -785,12 +785,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = Random.Range(2, 4);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(4, 6);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -799,12 +799,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -813,17 +813,17 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = Random.Range(1, 3);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -832,12 +832,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(5, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -846,12 +846,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -860,12 +860,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = Random.Range(2, 4);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(4, 6);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -874,7 +874,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
@@ -883,12 +883,12 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -898,7 +898,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -907,12 +907,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(5, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -921,7 +921,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -930,7 +930,7 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -939,17 +939,17 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -958,7 +958,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -967,12 +967,12 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(5, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -981,7 +981,7 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -990,7 +990,7 @@ public class GameManager3 : MonoBehaviour
                     {
                         RSIndex++;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             
@@ -999,17 +999,17 @@ public class GameManager3 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
 

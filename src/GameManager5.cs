@@ -311,7 +311,7 @@ public class GameManager5 : MonoBehaviour {
     /// Expands a group 0..7 into RTIndex = 4 × group + 0..3, so group 5 gives 20..23, and copies it
     /// to FRTIndex. Any other value logs an error and leaves both unchanged.
     /// </summary>
-    public void FutureLove (int RandNumber) {
+    public void PickRTIndex (int RandNumber) {
         switch (RandNumber) {
             case 0:
                 RTIndex = Random.Range (0, 4);
@@ -357,30 +357,30 @@ public class GameManager5 : MonoBehaviour {
             EmptyTiles.Add (tile);
         }
         // FRTIndex holds the previous board's pick in 0..31, and each case limits which group 0..7
-        // the next board may draw from. FutureLove then expands that group into a new FRTIndex,
+        // the next board may draw from. PickRTIndex then expands that group into a new FRTIndex,
         // which feeds the following Continue.
         switch (FRTIndex) {
             case 0:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = 1;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (6, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 1:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = 1;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     // Range gives 3..5 and 4 is bumped to 5, so group 3 comes up one time in three
                     // and group 5 two times in three.
@@ -388,17 +388,17 @@ public class GameManager5 : MonoBehaviour {
                     if (RSIndex == 4) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 2:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = 1;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (2, 5);
                     // Range gives 2..4 and 3 is bumped to 4, so group 2 comes up one time in three
@@ -406,7 +406,7 @@ public class GameManager5 : MonoBehaviour {
                     if (RSIndex == 3) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 3:
@@ -414,30 +414,30 @@ public class GameManager5 : MonoBehaviour {
                 RIndex = Random.Range (0, 2);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = 1;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 4:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = 1;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (6, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 5:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = Random.Range (1, 4);
                     // Range gives 1..3 and 2 is bumped to 3, so group 1 comes up one time in three
@@ -445,33 +445,33 @@ public class GameManager5 : MonoBehaviour {
                     if (RSIndex == 2) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 5;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 6:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = Random.Range (1, 3);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 4;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 7:
                 RIndex = Random.Range (0, 2);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = 1;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 8:
@@ -479,7 +479,7 @@ public class GameManager5 : MonoBehaviour {
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 2;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     // Range gives 4..7 and 5 is bumped to 6, so group 4 gets a quarter, group 6 a
                     // half and group 7 a quarter.
@@ -487,178 +487,178 @@ public class GameManager5 : MonoBehaviour {
                     if (RSIndex == 5) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 9:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = Random.Range (2, 4);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (4, 6);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 10:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 2;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 4;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 11:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = Random.Range (1, 3);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 4;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 12:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 3;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (5, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 13:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 3;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 5;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 14:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = Random.Range (2, 4);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (4, 6);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 15:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = Random.Range (1, 4);
                     if (RSIndex == 2) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 5;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 16:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 2;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (4, 8);
                     if (RSIndex == 5) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 17:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = Random.Range (2, 4);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (4, 6);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 18:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 2;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 4;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 19:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = Random.Range (1, 3);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 4;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 20:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 3;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (5, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 21:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 3;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 5;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 22:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = Random.Range (2, 4);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (4, 6);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 23:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = Random.Range (1, 4);
                     if (RSIndex == 2) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = 5;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 24:
@@ -666,86 +666,86 @@ public class GameManager5 : MonoBehaviour {
                 RIndex = 2;
                 if (RIndex == 2) {
                     RSIndex = Random.Range (6, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 25:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 3;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (5, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 26:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 2;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (4, 8);
                     if (RSIndex == 5) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 27:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = 1;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (6, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 28:
                 RIndex = 2;
                 if (RIndex == 2) {
                     RSIndex = Random.Range (6, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 29:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 3;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (5, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 30:
                 RIndex = Random.Range (1, 3);
                 if (RIndex == 1) {
                     RSIndex = 2;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (4, 8);
                     if (RSIndex == 5) {
                         RSIndex += 1;
                     }
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             case 31:
                 RIndex = Random.Range (0, 3);
                 if (RIndex == 0) {
                     RSIndex = 0;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 1) {
                     RSIndex = 1;
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 } else if (RIndex == 2) {
                     RSIndex = Random.Range (6, 8);
-                    FutureLove (RSIndex);
+                    PickRTIndex (RSIndex);
                 }
                 break;
             // An FRTIndex outside 0..31 logs an error and keeps the old indexes, and the board is

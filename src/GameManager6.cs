@@ -411,7 +411,7 @@ public class GameManager6 : MonoBehaviour
     /// example, 3 gives 12 to 15. Any other number logs an error and leaves RTIndex, and so
     /// FRTIndex, unchanged.
     /// </summary>
-    public void FutureLove(int RandNumber)
+    public void PickRTIndex(int RandNumber)
     {
         switch (RandNumber)
         {
@@ -450,7 +450,7 @@ public class GameManager6 : MonoBehaviour
     /// <summary>
     /// Starts a new round after a win: the board is emptied, but Score6 and GScore6 are kept. The
     /// next block, RSIndex, is drawn from a set that depends on the previous FRTIndex, and
-    /// FutureLove then picks the image index inside it.
+    /// PickRTIndex then picks the image index inside it.
     /// </summary>
     public void ContinueButton()
     {
@@ -476,19 +476,19 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = 1;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(6,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
             
@@ -499,13 +499,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = 1;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
@@ -515,7 +515,7 @@ public class GameManager6 : MonoBehaviour
                 RSIndex = Random.Range(3,6);
                 if(RSIndex == 4)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -526,13 +526,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = 1;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
@@ -542,7 +542,7 @@ public class GameManager6 : MonoBehaviour
                 RSIndex = Random.Range(2,5);
                 if(RSIndex == 3)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -554,13 +554,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = 1;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -571,19 +571,19 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = 1;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(6,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -594,7 +594,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
@@ -604,13 +604,13 @@ public class GameManager6 : MonoBehaviour
                 RSIndex = Random.Range(1,4);
                 if(RSIndex == 2)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
                 {
                 RSIndex = 5;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -621,19 +621,19 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = Random.Range(1,3);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
                 {
                 RSIndex = 4;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -644,13 +644,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = 1;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
             
@@ -662,7 +662,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 2;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
@@ -672,7 +672,7 @@ public class GameManager6 : MonoBehaviour
                 // each and 6 half the time.
                 if(RSIndex == 5)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 }
             break;
 
@@ -683,13 +683,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = Random.Range(2,4);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(4,6);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 }
             break;
 
@@ -700,13 +700,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 2;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = 4;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 }
             break;
 
@@ -717,19 +717,19 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = Random.Range(1,3);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
                 {
                 RSIndex = 4;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
             
@@ -740,13 +740,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 3;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(5,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -757,13 +757,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 3;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = 5;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 }
             break;
 
@@ -774,13 +774,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = Random.Range(2,4);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(4,6);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 }
             break;
 
@@ -791,7 +791,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
@@ -799,13 +799,13 @@ public class GameManager6 : MonoBehaviour
                 RSIndex = Random.Range(1,4);
                 if(RSIndex == 2)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
                 {
                 RSIndex = 5;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
             
@@ -816,7 +816,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 2;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
@@ -824,7 +824,7 @@ public class GameManager6 : MonoBehaviour
                 RSIndex = Random.Range(4,8);
                 if(RSIndex == 5)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -835,13 +835,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = Random.Range(2,4);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(4,6);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -852,13 +852,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 2;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = 4;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -869,19 +869,19 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = Random.Range(1,3);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
                 
                 else if (RIndex == 2)
                 {
                 RSIndex = 4;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -892,13 +892,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 3;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(5,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -909,13 +909,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 3;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = 5;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -926,13 +926,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = Random.Range(2,4);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(4,6);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 }
             break;
 
@@ -943,7 +943,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
@@ -951,13 +951,13 @@ public class GameManager6 : MonoBehaviour
                 RSIndex = Random.Range(1,4);
                 if(RSIndex == 2)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = 5;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 }
             break;
             
@@ -969,7 +969,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 2)
                 {
                 RSIndex = Random.Range(6,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -980,13 +980,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 3;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(5,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -997,7 +997,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 2;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
@@ -1005,7 +1005,7 @@ public class GameManager6 : MonoBehaviour
                 RSIndex = Random.Range(4,8);
                 if(RSIndex == 5)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -1016,19 +1016,19 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = 1;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(6,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -1039,7 +1039,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 2)
                 {
                 RSIndex = Random.Range(6,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -1050,13 +1050,13 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 3;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(5,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -1067,7 +1067,7 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 1)
                 {
                 RSIndex = 2;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
@@ -1075,7 +1075,7 @@ public class GameManager6 : MonoBehaviour
                 RSIndex = Random.Range(4,8);
                 if(RSIndex == 5)
                 RSIndex++;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
 
@@ -1086,19 +1086,19 @@ public class GameManager6 : MonoBehaviour
                 if (RIndex == 0)
                 {
                 RSIndex = 0;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 1)
                 {
                 RSIndex = 1;
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
 
                 else if (RIndex == 2)
                 {
                 RSIndex = Random.Range(6,8);
-                FutureLove(RSIndex);
+                PickRTIndex(RSIndex);
                 } 
             break;
             

@@ -376,7 +376,7 @@ public class GameManager7 : MonoBehaviour
     /// For RandNumber 0..7, sets RTIndex to a random value in 4 * RandNumber .. 4 * RandNumber + 3.
     /// For example, 6 gives 24..27.
     /// </summary>
-    public void FutureLove(int RandNumber)
+    public void PickRTIndex(int RandNumber)
     {
         switch (RandNumber)
         {
@@ -434,7 +434,7 @@ public class GameManager7 : MonoBehaviour
         }
 
         // Each case's label "a, b" is FRTIndex / 4 and FRTIndex % 4. For example, case 13 is 3, 1.
-        // Every branch passes an RSIndex in 0..7, so FutureLove never hits its default from here.
+        // Every branch passes an RSIndex in 0..7, so PickRTIndex never hits its default from here.
         switch (FRTIndex)
         {
             case 0: // 0, 0
@@ -442,17 +442,17 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 1: // 0, 1
@@ -460,12 +460,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -476,7 +476,7 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 2: // 0, 2
@@ -484,12 +484,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);                // 0, 1, 2, 3
+                    PickRTIndex(RSIndex);                // 0, 1, 2, 3
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);                //              4, 5, 6, 7
+                    PickRTIndex(RSIndex);                //              4, 5, 6, 7
                 }
                 else if (RIndex == 2)
                 {
@@ -500,7 +500,7 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 3: // 0, 3
@@ -509,12 +509,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 4: // 1, 0
@@ -522,17 +522,17 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 5: // 1, 1
@@ -540,7 +540,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
@@ -551,12 +551,12 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 6: // 1, 2
@@ -564,17 +564,17 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);                // 0, 1, 2, 3
+                    PickRTIndex(RSIndex);                // 0, 1, 2, 3
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = Random.Range(1, 3);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 7: // 1, 3
@@ -582,12 +582,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 8: // 2, 0
@@ -596,7 +596,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -607,7 +607,7 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 9: // 2, 1
@@ -616,12 +616,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = Random.Range(2, 4);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(4, 6);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 10: // 2, 2
@@ -630,12 +630,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 11: // 2, 3
@@ -643,17 +643,17 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = Random.Range(1, 3);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 12: // 3, 0
@@ -662,12 +662,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(5, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 13: // 3, 1
@@ -676,12 +676,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 14: // 3, 2
@@ -690,12 +690,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = Random.Range(2, 4);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(4, 6);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 15: // 3, 3
@@ -703,7 +703,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
@@ -712,12 +712,12 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 16: // 4, 0
@@ -726,7 +726,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -735,7 +735,7 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 17: // 4, 1
@@ -744,12 +744,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = Random.Range(2, 4);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(4, 6);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 18: // 4, 2
@@ -758,12 +758,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 19: // 4, 3
@@ -772,17 +772,17 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = Random.Range(1, 3);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 4;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 20: // 5, 0
@@ -791,12 +791,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(5, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 21: // 5, 1
@@ -805,12 +805,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 22: // 5, 2
@@ -819,12 +819,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = Random.Range(2, 4);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(4, 6);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 23: // 5, 3
@@ -832,7 +832,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
@@ -841,12 +841,12 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = 5;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 24: // 6, 0
@@ -855,7 +855,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 25: // 6, 1
@@ -863,12 +863,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(5, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 26: // 6, 2
@@ -876,7 +876,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -885,7 +885,7 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 27: // 6, 3
@@ -893,17 +893,17 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 28: // 7, 0
@@ -911,7 +911,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 29: // 7, 1
@@ -919,12 +919,12 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 3;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(5, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 30: // 7, 2
@@ -932,7 +932,7 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 1)
                 {
                     RSIndex = 2;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
@@ -941,7 +941,7 @@ public class GameManager7 : MonoBehaviour
                     {
                         RSIndex = RSIndex + 1;
                     }
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             case 31: // 7, 3
@@ -949,17 +949,17 @@ public class GameManager7 : MonoBehaviour
                 if (RIndex == 0)
                 {
                     RSIndex = 0;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 1)
                 {
                     RSIndex = 1;
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 else if (RIndex == 2)
                 {
                     RSIndex = Random.Range(6, 8);
-                    FutureLove(RSIndex);
+                    PickRTIndex(RSIndex);
                 }
                 break;
             // An FRTIndex outside 0..31 leaves all the indices unchanged, but the board is still

@@ -336,7 +336,7 @@ public class GameManager8 : MonoBehaviour
     /// Sets RTIndex to 4 × RandNumber plus 0 to 3 and copies it to FRTIndex. A value outside 0 to 7
     /// logs an error and leaves RTIndex unchanged, so FRTIndex gets the previous pick again.
     /// </summary>
-    public void FutureLove(int RandNumber)
+    public void PickRTIndex(int RandNumber)
     {
         switch (RandNumber)
         {
@@ -396,17 +396,17 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     else if (RIndex == 1)
                     {
                         RSIndex = 1;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(6, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -416,13 +416,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = 1;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
@@ -435,7 +435,7 @@ public class GameManager8 : MonoBehaviour
                         {
                             RSIndex = RSIndex + 1;
                         }
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -445,13 +445,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = 1;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
@@ -463,7 +463,7 @@ public class GameManager8 : MonoBehaviour
                         {
                             RSIndex = RSIndex + 1;
                         }
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -474,13 +474,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = 1;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -490,19 +490,19 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = 1;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(6, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -512,7 +512,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     else if (RIndex == 1)
                     {
@@ -524,13 +524,13 @@ public class GameManager8 : MonoBehaviour
                             RSIndex = RSIndex + 1;
                         }
 
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 5;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -540,18 +540,18 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     else if (RIndex == 1)
                     {
                         RSIndex = Random.Range(1, 3);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 4;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -561,13 +561,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = 1;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -578,7 +578,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 2;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
@@ -590,7 +590,7 @@ public class GameManager8 : MonoBehaviour
                         {
                             RSIndex = RSIndex + 1;
                         }
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -600,13 +600,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = Random.Range(2, 4);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(4, 6);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -616,13 +616,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 2;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 4;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -632,19 +632,19 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = Random.Range(1, 3);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 4;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -654,13 +654,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 3;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(5, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -670,13 +670,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 3;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 5;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -686,13 +686,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = Random.Range(2, 4);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(4, 6);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -702,7 +702,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
@@ -712,13 +712,13 @@ public class GameManager8 : MonoBehaviour
                         {
                             RSIndex = RSIndex + 1;
                         }
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 5;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -728,7 +728,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 2;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
@@ -738,7 +738,7 @@ public class GameManager8 : MonoBehaviour
                         {
                             RSIndex = RSIndex + 1;
                         }
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -748,13 +748,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = Random.Range(2, 4);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(4, 6);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -764,13 +764,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 2;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 4;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -780,19 +780,19 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = Random.Range(1, 3);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 4;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -802,13 +802,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 3;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(5, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -818,13 +818,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 3;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 5;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -834,13 +834,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = Random.Range(2, 4);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(4, 6);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -850,7 +850,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
@@ -860,13 +860,13 @@ public class GameManager8 : MonoBehaviour
                         {
                             RSIndex = RSIndex + 1;
                         }
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = 5;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -877,7 +877,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 2)
                     {
                         RSIndex = Random.Range(6, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -887,13 +887,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 3;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(5, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -903,7 +903,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 2;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
@@ -913,7 +913,7 @@ public class GameManager8 : MonoBehaviour
                         {
                             RSIndex = RSIndex + 1;
                         }
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -923,19 +923,19 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = 1;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(6, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -945,7 +945,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 2)
                     {
                         RSIndex = Random.Range(6, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -955,13 +955,13 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 3;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(5, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -971,7 +971,7 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 1)
                     {
                         RSIndex = 2;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
@@ -981,7 +981,7 @@ public class GameManager8 : MonoBehaviour
                         {
                             RSIndex = RSIndex + 1;
                         }
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
@@ -991,19 +991,19 @@ public class GameManager8 : MonoBehaviour
                     if (RIndex == 0)
                     {
                         RSIndex = 0;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 1)
                     {
                         RSIndex = 1;
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
 
                     else if (RIndex == 2)
                     {
                         RSIndex = Random.Range(6, 8);
-                        FutureLove(RSIndex);
+                        PickRTIndex(RSIndex);
                     }
                     break;
                 }
