@@ -78,8 +78,8 @@ public class GameManager7 : MonoBehaviour
 
         // The scene must hold exactly 49 Tile7 objects whose indRow/indCol cover every cell 0..6
         // once. A missing cell leaves a null that the board loops dereference.
-        Tile7[] AllTiles1 = FindObjectsOfType<Tile7>();
-        foreach (var tile in AllTiles1)
+        Tile7[] AllTilesInScene = FindObjectsOfType<Tile7>();
+        foreach (var tile in AllTilesInScene)
         {
             tile.Number = 0;
 

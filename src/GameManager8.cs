@@ -66,10 +66,10 @@ public class GameManager8 : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Tile8[] AllTile = FindObjectsOfType<Tile8>();
+        Tile8[] AllTilesInScene = FindObjectsOfType<Tile8>();
 
 
-        foreach (Tile8 item in AllTile)
+        foreach (Tile8 item in AllTilesInScene)
         {
             item.Number = 0;
             AllTiles[item.indRow, item.indCol] = item;
