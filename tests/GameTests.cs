@@ -1,5 +1,5 @@
-// Each job of shared/DESIGN.md on every board size, through the scene that example/ builds, then
-// the rules the jobs rest on. The engine stand-in's state is global, so tests run one at a time.
+// Each feature of the game, on every board size, through the scene that example/ builds, then
+// the rules they rest on. The engine stand-in's state is global, so tests run one at a time.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -22,7 +22,7 @@ public class GameTests
         Social.reports.Clear();
     }
 
-    // ============================== the jobs ==============================
+    // ============================== the features ==========================
 
     [Theory, MemberData(nameof(Sizes))]
     public void Start_ClearsTheBoardPlacesTwoTilesAndShowsSavedBests(int size)
